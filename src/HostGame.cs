@@ -40,9 +40,8 @@ public class HostGame : MonoBehaviour {
 	{
 		if (suc) {
 			print ("***********LIST OF ROOMS AVAILABLE****************");
-			// This logs the field _matchlist, which is never filled, not the list passed in.
-			print ("Total Matches found: "+_matchlist.Count);
-			foreach (MatchInfoSnapshot ms in _matchlist) {
+			print ("Total Matches found: "+_matchlistlocal.Count);
+			foreach (MatchInfoSnapshot ms in _matchlistlocal) {
 				print ("Name: "+ms.name);
 			}
 		}

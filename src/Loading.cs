@@ -19,7 +19,9 @@ public class Loading : MonoBehaviour {
 
     void OnEnable()
     {
+        loadperc = 0;
         SetLoadPercentage(0);
+        Invoke("LoadData", 0.1f);
     }
 
     /// <summary>

@@ -7,6 +7,7 @@ using UnityEngine.Networking.Types;
 using System.Text.RegularExpressions;
 using UnityEngine.Analytics;
 using UnityEngine.EventSystems;
+using CoverShooter;
 /// <summary>
 /// Drives sign-in, name entry and the quick-play, browse and create-match tabs, and turns
 /// matchmaker callbacks into client or host start.

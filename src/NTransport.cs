@@ -4,7 +4,7 @@ using System.IO;
 using System.Text;
 using UnityEngine.Analytics;
 /// <summary>
-/// Low-level transport test: opens a host on port 9999, connects to a fixed LAN address and sends a
+/// Low-level transport test: opens a host on port 9999, connects to the peer address and sends a
 /// text greeting.
 /// </summary>
 public class NTransport : MonoBehaviour
@@ -14,6 +14,8 @@ public class NTransport : MonoBehaviour
     int nonreliablechannel;
     int connectionid;
     int HostId;
+
+    public string peerAddress = "192.168.100.224";
 
     void Start()
     {
@@ -25,7 +27,7 @@ public class NTransport : MonoBehaviour
         HostTopology top = new HostTopology(cc, 10);
         HostId = NetworkTransport.AddHost(top, 9999);
         byte error;
-        connectionid = NetworkTransport.Connect(HostId, "192.168.100.224", 9999, 0, out error);
+        connectionid = NetworkTransport.Connect(HostId, peerAddress, 9999, 0, out error);
         // Sends once now and once more after two seconds.
         Invoke("SendData", 2f);
         SendData();

@@ -24,3 +24,10 @@ public class RotatorScript : MonoBehaviour {
         }
     }
 }
+
+public enum Axis
+{
+	X,
+	Y,
+	Z
+}

@@ -11,5 +11,6 @@ public class SceneLoader : MonoBehaviour {
 
 	void LoadMyScene()
     {
+        SceneManager.LoadScene("Menu");
 	}
 }

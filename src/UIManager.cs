@@ -501,3 +501,19 @@ public class UIManager : MonoBehaviour
 		}
 	}
 }
+
+public enum Pages
+{
+	Menu,
+	Modes,
+	SelectAvatar,
+	Upgrade,
+	MultiPlayer,
+	CoinPurchase,
+	Store,
+	Settings,
+	PlayerStats,
+	LevelSelection,
+	LevelComplete,
+	None
+}

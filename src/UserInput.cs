@@ -11,6 +11,7 @@ public class UserInput : NetworkBehaviour
     public InputField uname, roomname, roomindex, ipadress;
     public GameObject initsetup, norooms, foundrooms;
     public Text statusdisplay;
+    public string defaultAddress = "192.168.100.224";
     public static UserInput obj;
 
     NetworkManager mymanager;
@@ -34,10 +35,10 @@ public class UserInput : NetworkBehaviour
     public void OnStartClientClick()
     {
         NetworkManager.singleton.networkAddress = ipadress.text;
-        // An empty address field falls back to a fixed LAN address.
+        // An empty address field falls back to the default address.
         if (ipadress.text == string.Empty)
         {
-            NetworkManager.singleton.networkAddress = "192.168.100.224";
+            NetworkManager.singleton.networkAddress = defaultAddress;
         }
         NetworkManager.singleton.StartClient();
     }
@@ -47,7 +48,7 @@ public class UserInput : NetworkBehaviour
         NetworkManager.singleton.networkAddress = ipadress.text;
         if (ipadress.text == string.Empty)
         {
-            NetworkManager.singleton.networkAddress = "192.168.100.224";
+            NetworkManager.singleton.networkAddress = defaultAddress;
         }
         NetworkManager.singleton.StartHost();
     }

@@ -50,7 +50,7 @@ namespace CoverShooter
         public void DestroyPlayer()
         {
             // Asks the server to destroy the local player through its command.
-            MyPlayer.GetComponent<PlayerController>().CallCmdDestroyMe(MyPlayer);
+            MyPlayer.GetComponent<PlayerController>().CmdDestroyMe(MyPlayer);
         }
 
         // serialize - take in a writer, return true if any data was written

@@ -192,4 +192,9 @@ namespace CoverShooter
         }
 
     }
+
+   public enum NEnemyType
+   {
+       Patrol
+   }
 }

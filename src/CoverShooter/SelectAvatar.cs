@@ -264,9 +264,7 @@ namespace CoverShooter
             locks[1] = false;
 
             PlayerPrefsX.SetBoolArray(lockedCharsPlayerprefs, locks);
-            // Refreshes the board for character 1, even though character 2 is the one that was
-            // unlocked.
-            ChangeCharacterDetailsOnBoard(1);
+            ChangeCharacterDetailsOnBoard(selectedchar);
         }
 
         void ShowIntro()
