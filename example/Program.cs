@@ -74,9 +74,10 @@ static class Program
         player.AddComponent<SphereCollider>();
         player.AddComponent<PlayerController>();
         player.AddComponent<CharacterHealth>();
-        player.AddComponent<HitEffect>();
-        CharSelector look = Add<CharSelector>("Look", player.transform, ("FaceTextures", 5), ("PantTextures", 4), ("jacket2texture", 2), ("jacket3texture", 2));
-        for (int i = 0; i < look.transform.childCount; i++) look.transform.GetChild(i).gameObject.AddComponent<SkinnedMeshRenderer>();
+        SceneFile.Fill(player.AddComponent<HitEffect>());
+        CharSelector look = SceneFile.Fill(player.AddComponent<CharSelector>(), ("FaceTextures", 5), ("PantTextures", 4), ("jacket2texture", 2), ("jacket3texture", 2));
+        foreach (GameObject part in new[] { look.FaceSkin, look.Jacket2, look.Jacket3, look.FullGloves, look.ShortGloves, look.PantObject })
+            part.AddComponent<SkinnedMeshRenderer>();
         player.SetActive(true);
         return SceneFile.Prefab(player);
     }

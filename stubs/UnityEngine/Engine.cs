@@ -132,7 +132,7 @@ namespace UnityEngine
             return true;
         }
 
-        static void Guard(Action a)
+        internal static void Guard(Action a)
         {
             try { a(); }
             catch (Exception e)

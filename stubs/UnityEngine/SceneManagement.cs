@@ -28,8 +28,8 @@ namespace UnityEngine.SceneManagement
             active = pending;
             pending = null;
             Engine.Unload();
-            if (sceneLoaded != null) sceneLoaded(GetActiveScene(), LoadSceneMode.Single);
-            Networking.NetworkManager.SceneLoaded();
+            if (sceneLoaded != null) Engine.Guard(() => sceneLoaded(GetActiveScene(), LoadSceneMode.Single));
+            Engine.Guard(Networking.NetworkManager.SceneLoaded);
         }
 
         internal static void Reset()
