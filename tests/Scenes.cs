@@ -7,6 +7,14 @@ using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
+static class Sound
+{
+    public static AudioSource Clip1(RPlayer player)
+    {
+        return (AudioSource)typeof(RPlayer).GetField("clip1source", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(player);
+    }
+}
+
 /// <summary>
 /// Builds what the game's scene files hold, as the engine would load them: a scene is built under
 /// an inactive root that is then switched on.
@@ -160,10 +168,12 @@ class MenuScene
 
     public static MenuScene Current;
 
+    public static void BuildOnLoad() { Scenes.OnLoad("Menu", () => Current = new MenuScene()); }
+
     /// <summary>Builds the Menu scene each time it loads, and loads it now, up to its first frame.</summary>
     public static MenuScene Load()
     {
-        Scenes.OnLoad("Menu", () => Current = new MenuScene());
+        BuildOnLoad();
         SceneManager.LoadScene("Menu");
         Engine.Step();
         Engine.Step();
