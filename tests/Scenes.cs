@@ -33,7 +33,10 @@ static class Scenes
 
     public static T Add<T>(string name, Transform parent, params (string, int)[] arrays) where T : Component
     {
-        return SceneFile.Fill(Obj(name, parent).AddComponent<T>(), arrays);
+        GameObject g = Obj(name, parent, false);
+        T script = SceneFile.Fill(g.AddComponent<T>(), arrays);
+        g.SetActive(true);
+        return script;
     }
 
     public static void OnLoad(string scene, Action build)
