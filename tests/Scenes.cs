@@ -281,7 +281,7 @@ class MissionScene
     public EventTrigger shoot, joystick;
     public Text timer;
 
-    public MissionScene(int timeLimit = 0)
+    public MissionScene(bool objectives = true)
     {
         GameObject root = Scenes.Obj("MissionScene", null, false);
         Transform t = root.transform;
@@ -319,11 +319,12 @@ class MissionScene
         game = Scenes.Obj("GameManager", t).AddComponent<GameManager>();
         main = Scenes.Obj("MainController", t).AddComponent<MainController>();
         enemies = new[] { Scenes.Enemy("Enemy1", new Vector3(0, 0, 10), t), Scenes.Enemy("Enemy2", new Vector3(5, 0, 20), t) };
-        GameObject checks = Scenes.Obj("Objectives", t);
-        checker = checks.AddComponent<LCChecker>();
-        checker.LevelTimeInSec = timeLimit;
-        checker.Destroyables.AddRange(enemies);
-        checker.targetdisplay = Scenes.Add<Text>("Count", Scenes.Obj("Targets", t).transform);
+        if (objectives)
+        {
+            checker = Scenes.Obj("Objectives", t).AddComponent<LCChecker>();
+            checker.Destroyables.AddRange(enemies);
+            checker.targetdisplay = Scenes.Add<Text>("Count", Scenes.Obj("Targets", t).transform);
+        }
         game.leveltargets.AddRange(enemies);
         Scenes.Obj("Start", t).AddComponent<NetworkStartPosition>();
         root.SetActive(true);
@@ -337,6 +338,12 @@ class MissionScene
     public static void BuildOn(params string[] scenes)
     {
         foreach (string scene in scenes) Scenes.OnLoad(scene, () => Current = new MissionScene());
+    }
+
+    /// <summary>The themes' online arenas: no objectives and no level timer.</summary>
+    public static void BuildArenas()
+    {
+        foreach (string scene in Scenes.Themes) Scenes.OnLoad(scene, () => Current = new MissionScene(false));
     }
 
     /// <summary>Hosts a mission in this mode as the armory does, up to the player's first frame.</summary>

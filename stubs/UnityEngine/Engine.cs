@@ -241,6 +241,7 @@ namespace UnityEngine
             if (position.HasValue) root.transform.position = position.Value;
             if (rotation.HasValue) root.transform.rotation = rotation.Value;
             root.prefab = false;
+            root.name = src.name + "(Clone)";
             SyncTree(root);
             return map[original];
         }
