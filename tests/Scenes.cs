@@ -347,10 +347,11 @@ class MissionScene
     }
 
     /// <summary>Hosts a mission in this mode as the armory does, up to the player's first frame.</summary>
-    public static MissionScene Host(string mode, string scene = "Mission1")
+    public static MissionScene Host(string mode, string scene = "Mission1", Action<MissionScene> setup = null)
     {
         Scenes.Managers();
         BuildOn(scene);
+        if (setup != null) Scenes.OnLoad(scene, () => setup(Current));
         ModeSelect.selectedmode = mode;
         NetworkManager.singleton.onlineScene = scene;
         NetworkManager.singleton.StartHost();
