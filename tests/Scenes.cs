@@ -305,6 +305,8 @@ class MissionScene
         ui.DisconnectPopup = Scenes.Add<DisconnectHandler>("Disconnect", t).gameObject;
         ui.Loading = Scenes.Add<Loading>("Loading", t).gameObject;
         SceneFile.Fill(ui);
+        ui.Rankup.SetActive(false);
+        ui.DisconnectPopup.SetActive(false);
         GameObject timerPanel = Scenes.Obj("TargetTimer", t);
         timer = Scenes.Add<Text>("Time", timerPanel.transform);
         Scenes.Add<Image>("Bar", Scenes.Obj("Health", t).transform);
