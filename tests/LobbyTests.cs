@@ -14,21 +14,11 @@ public class LobbyTests : GameTest
 {
     static MenuScene OpenLobby()
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         MissionScene.BuildArenas();
         ModeSelect.selectedmode = "multiplayer";
         s.ui.ShowMultiPlayer();
         return s;
-    }
-
-    // Another player's lobby, on its own matchmaker.
-    static MatchInfo OtherMatch(string name, uint size)
-    {
-        MatchInfo made = null;
-        Scenes.Obj("OtherLobby").AddComponent<NetworkMatch>().CreateMatch(name, size, true, "", "", "", 0, 0, (ok, info, m) => made = m);
-        Engine.Step();
-        return made;
     }
 
     [Fact]
@@ -73,8 +63,8 @@ public class LobbyTests : GameTest
     [Fact]
     public void BrowseListsRowsAndJoinsTheHighlightedOne()
     {
-        OtherMatch("Alphaxx@Old City", 4);
-        MatchInfo second = OtherMatch("Bravoxx@Snow World", 6);
+        Scenes.OtherMatch("Alphaxx@Old City", 4);
+        MatchInfo second = Scenes.OtherMatch("Bravoxx@Snow World", 6);
         MenuScene s = OpenLobby();
         MultiplayerUI l = s.lobby;
         l.PlayAsGuestClick();
@@ -96,8 +86,8 @@ public class LobbyTests : GameTest
     [Fact]
     public void QuickPlayJoinsTheFirstMatchWithRoom()
     {
-        OtherMatch("Fullxx@Old City", 1);
-        MatchInfo open = OtherMatch("Openxx@Old City", 4);
+        Scenes.OtherMatch("Fullxx@Old City", 1);
+        MatchInfo open = Scenes.OtherMatch("Openxx@Old City", 4);
         MenuScene s = OpenLobby();
         s.lobby.PlayAsGuestClick();
         s.lobby.AutoJoinMatch();
@@ -131,14 +121,6 @@ public class LobbyTests : GameTest
 
 public class NetworkTests : GameTest
 {
-    static MatchInfo OtherMatch(string name, uint size)
-    {
-        MatchInfo made = null;
-        Scenes.Obj("OtherLobby").AddComponent<NetworkMatch>().CreateMatch(name, size, true, "", "", "", 0, 0, (ok, info, m) => made = m);
-        Engine.Step();
-        return made;
-    }
-
     static RNetworkMaster Master()
     {
         Scenes.Managers();
@@ -163,8 +145,8 @@ public class NetworkTests : GameTest
     [Fact]
     public void QuickMatchJoinsTheFirstOpenMatchAndSkipsFullOnes()
     {
-        OtherMatch("Full", 1);
-        MatchInfo open = OtherMatch("Open", 2);
+        Scenes.OtherMatch("Full", 1);
+        MatchInfo open = Scenes.OtherMatch("Open", 2);
         RNetworkMaster r = Master();
         r.OnFindMatchClick();
         Engine.Run(0.04f);
@@ -234,7 +216,7 @@ public class NetworkTests : GameTest
     public void TransportToAnUnreachableAddressDisconnects()
     {
         GameObject g = Scenes.Obj("Transport", null, false);
-        g.AddComponent<NTransport>().peerAddress = "10.255.255.1";
+        g.AddComponent<NTransport>().peerAddress = "unreachable.invalid";
         g.SetActive(true);
         Engine.Run(0.1f);
         Assert.Contains("Disconnected Event", Debug.log);
@@ -270,6 +252,34 @@ public class NetworkTests : GameTest
         m.matchMaker.ListMatches(0, 20, "", false, 0, 0, (ok, info, l) => left = l);
         Engine.Step();
         Assert.Empty(left);
+    }
+
+    [Fact]
+    public void ClientLeavingDropsItsConnectionAndAHostWithoutMatchmakerStops()
+    {
+        MyNetworkManager m = Scenes.Managers();
+        MatchInfo joined = null;
+        MatchInfo made = Scenes.OtherMatch("Hxx@Old City", 4);
+        m.matchMaker.JoinMatch(made.networkId, "", "", "", 0, 0, (ok, info, mi) => joined = mi);
+        Engine.Step();
+        MultiplayerUI.networkid = joined.networkId;
+        MultiplayerUI.nodeid = joined.nodeId;
+        MyNetworkManager.joinedas = "client";
+        m.DestroyExistingMatch();
+        Engine.Step();
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        List<MatchInfoSnapshot> rooms = null;
+        m.matchMaker.ListMatches(0, 20, "", false, 0, 0, (ok, info, l) => rooms = l);
+        Engine.Step();
+        Assert.Equal(1, rooms.Single().currentSize);
+        m.StopMatchMaker();
+        MyNetworkManager.joinedas = "host";
+        MissionScene.BuildArenas();
+        m.onlineScene = "OldCity";
+        m.StartHost();
+        Engine.Run(0.04f);
+        m.DestroyExistingMatch();
+        Assert.False(NetworkServer.active || m.isNetworkActive);
     }
 
     [Fact]

@@ -34,6 +34,11 @@ public class MenuTests : GameTest
         Assert.Equal("250", s.menu.coinsavailable.text);
         Assert.Equal("5/10", s.menu.energy.text);
         Assert.Equal("Sign In", s.menu.gplusText.text);
+        UnityEngine.UI.Image title = s.menu.spr[4].GetComponent<UnityEngine.UI.Image>();
+        Engine.Run(1f);
+        Assert.InRange(title.color.a, 0.1f, 0.9f);
+        Engine.Run(1f);
+        Assert.Equal(1, title.color.a);
         s.menu.OnGPlusClick();
         Engine.Step();
         Assert.Equal("Sign Out", s.menu.gplusText.text);
@@ -50,8 +55,7 @@ public class MenuTests : GameTest
     [Fact]
     public void MainMenuButtonsOpenTheirPagesAndServices()
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         AdsManager.Instance.moreGamesURL = "market://more";
         s.menu.OnStoreClick();
         Assert.Equal(Pages.Store, s.ui.ShowingPage);
@@ -76,17 +80,11 @@ public class MenuTests : GameTest
 
 public class PageTests : GameTest
 {
-    static MenuScene Open()
-    {
-        Scenes.Managers();
-        return MenuScene.Load();
-    }
-
     [Fact]
     public void DefaultPageOpensLevelSelectionOnce()
     {
         UIManager.defaultpage = "levels";
-        MenuScene s = Open();
+        MenuScene s = MenuScene.Open();
         Assert.True(s.levels.gameObject.activeInHierarchy);
         Assert.False(s.menu.gameObject.activeInHierarchy);
         SceneManager.LoadScene("Menu");
@@ -97,7 +95,7 @@ public class PageTests : GameTest
     [Fact]
     public void BackReturnsToTheLastPushedPageOfAHistoryOfFive()
     {
-        MenuScene s = Open();
+        MenuScene s = MenuScene.Open();
         s.ui.ShowModes();
         s.ui.ShowAvatarSelection();
         s.ui.ShowUpgrade();
@@ -114,7 +112,7 @@ public class PageTests : GameTest
     [Fact]
     public void RateAndSharePopupsShowTheirMessageAndClose()
     {
-        MenuScene s = Open();
+        MenuScene s = MenuScene.Open();
         FacebookHandler.Instance.gameLink = "game link";
         AdsManager.Instance.rateURL = "market://rate";
         s.ui.ShowShareGamePopup("Tell friends");
@@ -137,7 +135,7 @@ public class PageTests : GameTest
     [Fact]
     public void MissileCounterShowsPlusWhenOutAndTwoDigitsOtherwise()
     {
-        MenuScene s = Open();
+        MenuScene s = MenuScene.Open();
         Assert.Equal("03", s.ui.Ingamemissilecount.text);
         GameManager.Missiles = 0;
         s.ui.UpdateMissileText();
@@ -149,8 +147,7 @@ public class ModeTests : GameTest
 {
     static MenuScene OpenModes()
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         s.menu.OnStartClick();
         return s;
     }

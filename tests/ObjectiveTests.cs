@@ -15,6 +15,8 @@ public class ObjectiveTests : GameTest
         MissionScene m = MissionScene.Host("singleplayer");
         Assert.Equal("Targets : 2", m.checker.targetdisplay.text);
         Assert.False(m.timer.transform.parent.gameObject.activeSelf);
+        m.checker.RemoveCurrentDest(Scenes.Obj("Stray"));
+        Assert.Equal("Targets : 2", m.checker.targetdisplay.text);
         m.enemies.ToList().ForEach(Kill);
         Engine.Step();
         Assert.Equal("Targets : 0", m.checker.targetdisplay.text);

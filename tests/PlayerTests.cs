@@ -115,6 +115,10 @@ public class PlayerTests : GameTest
         Assert.Equal(1, GameManager.enemieskilled);
         Assert.Equal(1, m.Player.GetComponent<CharacterHealth>().IKilledCount);
         Assert.Equal("Targets : 1", m.checker.targetdisplay.text);
+        enemy.SendMessage("OnHit", HitBy(m.Player.gameObject, 60));
+        Engine.Step();
+        Assert.Equal(1, GameManager.enemieskilled);
+        Assert.Equal(1, m.Player.GetComponent<CharacterHealth>().IKilledCount);
         Engine.Run(6.9f);
         Assert.True(enemy);
         Engine.Run(0.2f);

@@ -4,6 +4,7 @@ using CoverShooter;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
+using UnityEngine.Networking.Match;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -90,6 +91,15 @@ static class Scenes
         return SceneFile.Prefab(p);
     }
 
+    /// <summary>A match made by another player's lobby, on its own matchmaker.</summary>
+    public static MatchInfo OtherMatch(string name, uint size)
+    {
+        MatchInfo made = null;
+        Obj("OtherLobby").AddComponent<NetworkMatch>().CreateMatch(name, size, true, "", "", "", 0, 0, (ok, info, m) => made = m);
+        Engine.Step();
+        return made;
+    }
+
     /// <summary>An enemy soldier: AI marker, health with its bar, motor and hit effect with a ragdoll.</summary>
     public static GameObject Enemy(string name, Vector3 at, Transform parent = null)
     {
@@ -170,6 +180,12 @@ class MenuScene
     }
 
     public static MenuScene Current;
+
+    public static MenuScene Open()
+    {
+        Scenes.Managers();
+        return Load();
+    }
 
     public static void BuildOnLoad() { Scenes.OnLoad("Menu", () => Current = new MenuScene()); }
 

@@ -11,8 +11,7 @@ public class ScreenTests : GameTest
     [Fact]
     public void SettingsToggleAudioAndAutoShootThenGoBack()
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         s.ui.ShowSettings();
         Assert.Same(s.settings.audio_on, s.settings.audio_icon.sprite);
         Assert.Same(s.settings.auto_on, s.settings.autoshoticon.sprite);
@@ -31,8 +30,7 @@ public class ScreenTests : GameTest
     [Fact]
     public void ThemeCarouselStaysWithinFiveAndHostsTheChosenTheme()
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         MissionScene.BuildOn(Scenes.Themes);
         s.ui.ShowSinglePlayer();
         Engine.Step();

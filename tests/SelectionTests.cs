@@ -9,8 +9,7 @@ public class CharacterTests : GameTest
 {
     static MenuScene OpenAvatars(string mode)
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         ModeSelect.selectedmode = mode;
         s.ui.ShowAvatarSelection();
         Engine.Run(1f);
@@ -113,8 +112,7 @@ public class LevelTests : GameTest
 {
     static MenuScene OpenLevels()
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         s.ui.ShowLevelSelection();
         return s;
     }

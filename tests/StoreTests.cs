@@ -11,8 +11,7 @@ public class ArmoryTests : GameTest
 {
     static MenuScene OpenArmory(string mode)
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         ModeSelect.selectedmode = mode;
         s.ui.ShowUpgrade();
         Engine.Run(1f);
@@ -129,8 +128,7 @@ public class StoreTests : GameTest
     [Fact]
     public void EveryPurchaseIsAnsweredUnpaidAndGrantsNothing()
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         PlayerPrefs.SetString("all_guns", "$2.99");
         s.ui.ShowStore();
         Assert.Equal("BUY", s.store.noads_text.text);
@@ -149,8 +147,7 @@ public class StoreTests : GameTest
     [Fact]
     public void PaidPurchasesGrantTheirProduct()
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         s.ui.ShowCoinPurchases();
         UnityPurchasing.PayNextPurchase();
         s.coinStore.OnLargepackClick();
@@ -173,8 +170,7 @@ public class StoreTests : GameTest
     [Fact]
     public void FreeVideoAddsCoins()
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         s.ui.ShowCoinPurchases();
         s.coinStore.OnFreeVideoClick();
         Assert.Equal(500, GameManager.Coins);
@@ -191,8 +187,7 @@ public class EnergyPopupTests : GameTest
 
     static MenuScene OpenEnergy(int energy, double secondsAgo = 0)
     {
-        Scenes.Managers();
-        MenuScene s = MenuScene.Load();
+        MenuScene s = MenuScene.Open();
         PlayerPrefs.SetInt("LineOfGloryEnergies", energy);
         LastSaved(secondsAgo);
         s.ui.ShowEnergyPopup();
