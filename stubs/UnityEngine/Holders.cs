@@ -14,15 +14,6 @@ namespace UnityEngine
         public Color color = Color.white;
         public Texture mainTexture;
 
-        public Material() { }
-
-        public Material(Material source)
-        {
-            color = source.color;
-            mainTexture = source.mainTexture;
-            offset = source.offset;
-        }
-
         public Vector2 GetTextureOffset(string propertyName) { return offset; }
 
         public void SetTextureOffset(string propertyName, Vector2 value) { offset = value; }
@@ -37,16 +28,11 @@ namespace UnityEngine
     {
         Material own;
         public bool enabled = true;
-        public Material sharedMaterial;
 
-        /// <summary>Reading it gives this renderer its own copy of the shared material.</summary>
+        /// <summary>This renderer's own material.</summary>
         public Material material
         {
-            get
-            {
-                if (own == null) own = sharedMaterial != null ? new Material(sharedMaterial) : new Material();
-                return own;
-            }
+            get { return own ?? (own = new Material()); }
         }
 
         public Bounds bounds { get { return new Bounds(transform.position, transform.localScale); } }

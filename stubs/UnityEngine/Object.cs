@@ -188,8 +188,6 @@ namespace UnityEngine
             Engine.SyncTree(gameObject);
         }
 
-        public int childCount { get { return children.Count; } }
-
         public Transform GetChild(int index) { return children[index]; }
 
         public Transform Find(string path)
