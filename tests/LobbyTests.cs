@@ -285,8 +285,9 @@ public class NetworkTests : GameTest
     [Fact]
     public void ChosenPeerBecomesHostUnlessItLeftAndOthersGoToTheMenu()
     {
-        MyNetworkManager m = Scenes.Managers();
-        MissionScene scene = new MissionScene(false);
+        MissionScene scene = MissionScene.Host("multiplayer", "OldCity");
+        NetworkManager m = NetworkManager.singleton;
+        NetworkServer.Shutdown();
         MyNetworkMigrationManager mig = m.gameObject.AddComponent<MyNetworkMigrationManager>();
         mig.peers = new[] { new PeerInfoMessage { connectionId = 1, isHost = true }, new PeerInfoMessage { connectionId = 3 }, new PeerInfoMessage { connectionId = 2, isYou = true } };
         mig.LostHostOnClient(new NetworkConnection { connectionId = 1 });

@@ -368,7 +368,8 @@ class MissionScene
     public static MissionScene Host(string mode, string scene = "Mission1", Action<MissionScene> setup = null)
     {
         Scenes.Managers();
-        BuildOn(scene);
+        if (mode == "multiplayer") BuildArenas();
+        else BuildOn(scene);
         if (setup != null) Scenes.OnLoad(scene, () => setup(Current));
         ModeSelect.selectedmode = mode;
         NetworkManager.singleton.onlineScene = scene;

@@ -101,9 +101,10 @@ namespace UnityEngine.Networking
 
         internal static void SceneLoaded()
         {
+            if (arriving == null || SceneManager.GetActiveScene().name != networkSceneName) return;
             NetworkConnection conn = arriving;
             arriving = null;
-            if (singleton && conn != null && NetworkServer.active) singleton.OnClientSceneChanged(conn);
+            if (singleton && NetworkServer.active) singleton.OnClientSceneChanged(conn);
         }
 
         public void StopHost()
