@@ -23,7 +23,7 @@ namespace UnityEngine
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<Action> posted = new List<Action>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static double now;
 
         class Invocation
@@ -115,7 +115,7 @@ namespace UnityEngine
 
         internal static MethodInfo Method(Type type, string name, int args)
         {
-            string key = type.FullName + ":" + name + ":" + args;
+            var key = (type, name, args);
             if (methods.TryGetValue(key, out MethodInfo found)) return found;
             for (Type t = type; t != null && found == null; t = t.BaseType)
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -235,9 +235,8 @@ namespace UnityEngine
             var pairs = new List<KeyValuePair<Component, Component>>();
             GameObject root = Copy(src, map, pairs);
             foreach (var p in pairs)
-                for (Type t = p.Key.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (Serialized(f)) f.SetValue(p.Value, Remap(f.GetValue(p.Key), map));
+                foreach (FieldInfo f in SerializedFields(p.Key.GetType()))
+                    f.SetValue(p.Value, Remap(f.GetValue(p.Key), map));
             if (position.HasValue) root.transform.position = position.Value;
             if (rotation.HasValue) root.transform.rotation = rotation.Value;
             root.prefab = false;
@@ -246,9 +245,13 @@ namespace UnityEngine
             return map[original];
         }
 
-        internal static bool Serialized(FieldInfo f)
+        /// <summary>The fields a scene file or a copy carries: public or [SerializeField], of the script's own classes.</summary>
+        internal static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
-            return (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly;
+            for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly)
+                        yield return f;
         }
 
         static GameObject Copy(GameObject src, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
@@ -323,7 +326,7 @@ namespace UnityEngine
         {
             if (!owner.go.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var r = new Coroutine { owner = owner, routine = routine, name = name };
@@ -362,23 +365,22 @@ namespace UnityEngine
     {
         public static T Fill<T>(T script, params (string field, int length)[] arrays) where T : Component
         {
-            for (Type t = script.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (FieldInfo f in Engine.SerializedFields(script.GetType()))
+            {
+                if (f.IsDefined(typeof(HideInInspector), false)) continue;
+                object v = f.GetValue(script);
+                if (v is Object o ? (bool)o : v != null) continue;
+                if (f.FieldType.IsArray)
                 {
-                    if (!Engine.Serialized(f) || f.IsDefined(typeof(HideInInspector), false)) continue;
-                    object v = f.GetValue(script);
-                    if (v is Object o ? (bool)o : v != null) continue;
-                    if (f.FieldType.IsArray)
-                    {
-                        int n = arrays.FirstOrDefault(a => a.field == f.Name).length;
-                        Type e = f.FieldType.GetElementType();
-                        if (!typeof(Object).IsAssignableFrom(e)) continue;
-                        Array a = Array.CreateInstance(e, n);
-                        for (int i = 0; i < n; i++) a.SetValue(Blank(e, f.Name + i, script.transform), i);
-                        f.SetValue(script, a);
-                    }
-                    else if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(script, Blank(f.FieldType, f.Name, script.transform));
+                    int n = arrays.FirstOrDefault(a => a.field == f.Name).length;
+                    Type e = f.FieldType.GetElementType();
+                    if (!typeof(Object).IsAssignableFrom(e)) continue;
+                    Array a = Array.CreateInstance(e, n);
+                    for (int i = 0; i < n; i++) a.SetValue(Blank(e, f.Name + i, script.transform), i);
+                    f.SetValue(script, a);
                 }
+                else if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(script, Blank(f.FieldType, f.Name, script.transform));
+            }
             return script;
         }
 
