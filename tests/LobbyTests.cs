@@ -200,13 +200,18 @@ public class NetworkTests : GameTest
         Assert.True(Clean());
     }
 
+    static void Transport(string peer)
+    {
+        GameObject g = Scenes.Obj("Transport", null, false);
+        g.AddComponent<NTransport>().peerAddress = peer;
+        g.SetActive(true);
+        Engine.Run(0.1f);
+    }
+
     [Fact]
     public void TransportConnectsToItselfAndReceivesTheGreeting()
     {
-        GameObject g = Scenes.Obj("Transport", null, false);
-        g.AddComponent<NTransport>().peerAddress = "127.0.0.1";
-        g.SetActive(true);
-        Engine.Run(0.1f);
+        Transport("127.0.0.1");
         Assert.Contains("Got connection event..", Debug.log);
         Assert.Contains("Received Data is:HELLO WORLD", Debug.log);
         Assert.Contains("Nothing Received..", Debug.log);
@@ -215,10 +220,7 @@ public class NetworkTests : GameTest
     [Fact]
     public void TransportToAnUnreachableAddressDisconnects()
     {
-        GameObject g = Scenes.Obj("Transport", null, false);
-        g.AddComponent<NTransport>().peerAddress = "unreachable.invalid";
-        g.SetActive(true);
-        Engine.Run(0.1f);
+        Transport("unreachable.invalid");
         Assert.Contains("Disconnected Event", Debug.log);
         Assert.DoesNotContain("Data Received..", Debug.log);
     }

@@ -187,6 +187,16 @@ class MenuScene
         return Load();
     }
 
+    /// <summary>Opens a page in this mode and waits for its buttons to come in.</summary>
+    public static MenuScene Open(string mode, Action<UIManager> show)
+    {
+        MenuScene s = Open();
+        ModeSelect.selectedmode = mode;
+        show(s.ui);
+        Engine.Run(1f);
+        return s;
+    }
+
     public static void BuildOnLoad() { Scenes.OnLoad("Menu", () => Current = new MenuScene()); }
 
     /// <summary>Builds the Menu scene each time it loads, and loads it now, up to its first frame.</summary>

@@ -7,14 +7,7 @@ using Xunit;
 
 public class CharacterTests : GameTest
 {
-    static MenuScene OpenAvatars(string mode)
-    {
-        MenuScene s = MenuScene.Open();
-        ModeSelect.selectedmode = mode;
-        s.ui.ShowAvatarSelection();
-        Engine.Run(1f);
-        return s;
-    }
+    static MenuScene OpenAvatars(string mode) { return MenuScene.Open(mode, ui => ui.ShowAvatarSelection()); }
 
     [Fact]
     public void BuyingACharacterThenSelectingItOpensLevelSelection()

@@ -9,14 +9,7 @@ using Xunit;
 
 public class ArmoryTests : GameTest
 {
-    static MenuScene OpenArmory(string mode)
-    {
-        MenuScene s = MenuScene.Open();
-        ModeSelect.selectedmode = mode;
-        s.ui.ShowUpgrade();
-        Engine.Run(1f);
-        return s;
-    }
+    static MenuScene OpenArmory(string mode) { return MenuScene.Open(mode, ui => ui.ShowUpgrade()); }
 
     [Fact]
     public void BuyingAGunThenSelectingItHostsTheMissionForOneEnergy()
