@@ -53,9 +53,8 @@ public class NTransport : MonoBehaviour
         int bufferSize = 1024;
         int dataSize;
         byte error;
-        // The out arguments overwrite the stored host, connection and channel ids with those of
-        // the received event.
-        NetworkEventType recData = NetworkTransport.Receive(out HostId, out connectionid, out reliablechannel, recBuffer, bufferSize, out dataSize, out error);
+        int recHostId, recConnectionId, recChannelId;
+        NetworkEventType recData = NetworkTransport.Receive(out recHostId, out recConnectionId, out recChannelId, recBuffer, bufferSize, out dataSize, out error);
         switch (recData)
         {
             case NetworkEventType.Nothing:

@@ -213,8 +213,12 @@ public class NetworkTests : GameTest
     {
         Transport("127.0.0.1");
         Assert.Contains("Got connection event..", Debug.log);
-        Assert.Contains("Received Data is:HELLO WORLD", Debug.log);
+        Assert.Single(Debug.log, l => l == "Received Data is:HELLO WORLD");
         Assert.Contains("Nothing Received..", Debug.log);
+        Engine.Run(1.8f);
+        Assert.Single(Debug.log, l => l == "Received Data is:HELLO WORLD");
+        Engine.Run(0.2f);
+        Assert.Equal(2, Debug.log.Count(l => l == "Received Data is:HELLO WORLD"));
     }
 
     [Fact]

@@ -56,6 +56,17 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void SoldierGivenAnEnemyDuringItsFirstWaitRunsToCrouchAndFires()
+    {
+        RAIController ai = Soldier(Vector3.zero);
+        Engine.Run(0.5f);
+        ai.SetEnemy(Scenes.Obj("Target"));
+        Engine.Run(6f);
+        Assert.Equal(ai.crouchpoint.position, ai.transform.position);
+        Assert.Contains(ai.GetComponent<Animator>().lastTrigger, new[] { "FireRifle", "CrouchIdle" });
+    }
+
+    [Fact]
     public void SoldiersShotHitsThePlayerInItsLine()
     {
         MissionScene m = MissionScene.Host("singleplayer");
@@ -218,9 +229,12 @@ public class PropTests : GameTest
         Assert.Equal(new Vector3(2, 0.1f, 0), fx.transform.position);
         Engine.Run(4f);
         Assert.False(fx);
-        GameObject body = Scenes.Obj("Body", Scenes.Obj("Soldier").AddComponent<CharacterHealth>().transform);
-        body.AddComponent<HeadShot>();
-        body.SendMessage("OnHit", new Hit());
+        GameObject soldier = Scenes.Enemy("Soldier", Vector3.zero);
+        GameObject head = Scenes.Obj("Head", Scenes.Obj("Neck", soldier.transform).transform);
+        head.AddComponent<HeadShot>();
+        Engine.Step();
+        head.SendMessage("OnHit", new Hit(Vector3.up, Vector3.up, 90, Scenes.Obj("Shooter")));
         Assert.Contains("Got in Head Shot..", Debug.log);
+        Assert.Equal(10, soldier.GetComponent<CharacterHealth>().Health);
     }
 }

@@ -27,6 +27,8 @@ namespace CoverShooter {
 		public void OnHit(Hit hit)
 		{
 			print ("Got in Head Shot..");
+			if (ch)
+				ch.OnHit (hit);
 		}
 	}
 }

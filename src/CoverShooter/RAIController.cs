@@ -180,9 +180,10 @@ namespace CoverShooter
         public void SetEnemy(GameObject en)
         {
             Enemy = en.transform;
-            // Stops patrol polling so arrival at a patrol point cannot switch the enemy back to
-            // idle and walking. A pending 2 second walk invoke is not cancelled.
+            // Stops patrol polling and any pending walk so the patrol cannot switch the enemy back
+            // to idle and walking.
             CancelInvoke("IsDestinationReach");
+            CancelInvoke("WalkTowardsTarget");
             RunWithRifleToCrouchPoint();
         }
 
