@@ -30,6 +30,8 @@ public class DefeatTests : GameTest
         Assert.Equal(1, FailPopup.respawncount);
         Assert.False(m.failPopup.gameObject.activeSelf);
         Assert.True(m.ui.MiniMap.activeSelf);
+        Assert.Single(m.shoot.triggers);
+        Assert.Single(m.joystick.triggers);
         Assert.True(Clean());
     }
 
@@ -89,6 +91,10 @@ public class DefeatTests : GameTest
         Assert.Equal(3, GameManager.PlayerRank);
         Assert.Equal(0, GameManager.KillCount);
         Assert.True(GameManager.rankup);
+        GameManager.PlayerRank = 1;
+        GameManager.PlayersKilled(10001);
+        GameManager.PlayersKilled(1);
+        Assert.Equal(1, GameManager.PlayerRank);
     }
 
     [Fact]

@@ -36,6 +36,11 @@ public class PlayerTests : GameTest
         Engine.Step();
         Engine.Step();
         Assert.Equal(Vector3.zero, motor.Movement.Direction);
+        Input.touches = new[] { new Touch { phase = TouchPhase.Moved }, new Touch { fingerId = 1, phase = TouchPhase.Began } };
+        m.joystick.OnPointerDown(new PointerEventData());
+        Input.touches = new[] { new Touch { fingerId = 1, phase = TouchPhase.Moved, position = new Vector2(0, 50) } };
+        Engine.Step();
+        Assert.Equal(new Vector3(0, 0, 1), motor.Movement.Direction);
     }
 
     [Fact]
@@ -143,6 +148,8 @@ public class PlayerTests : GameTest
         Assert.Equal(0, m.cam.transform.GetChild(0).GetChild(2).GetComponent<SpriteRenderer>().color.a);
         Engine.Run(0.5f);
         Assert.Same(health.GreyBar, health.healthBar.sprite);
+        m.enemies[1].SendMessage("OnHit", HitBy(m.enemies[0], 30));
+        Assert.Equal(70, m.enemies[1].GetComponent<CharacterHealth>().Health);
     }
 
     [Fact]

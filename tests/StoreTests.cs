@@ -81,7 +81,7 @@ public class ArmoryTests : GameTest
     }
 
     [Fact]
-    public void LauncherAndHealthBuysAddThreeAndJacketsOnlyCost()
+    public void LauncherAndHealthBuysAddThreeAndAJacketBuyAddsOne()
     {
         GameManager.Coins = 4000;
         MenuScene s = OpenArmory("singleplayer");
@@ -98,6 +98,7 @@ public class ArmoryTests : GameTest
         a.OnJackIcnClick();
         a.OnBuyJacketClick();
         Assert.Equal(0, GameManager.Coins);
+        Assert.Equal("1", a.status.text);
         a.OnBuyJacketClick();
         Assert.Equal(0, GameManager.Coins);
     }

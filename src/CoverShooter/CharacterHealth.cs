@@ -70,7 +70,8 @@ namespace CoverShooter
 
         void GetBloodImg()
         {
-            camblood = FindObjectOfType<ThirdPersonCamera>().transform.GetChild(0).gameObject;
+            ThirdPersonCamera cam = FindObjectOfType<ThirdPersonCamera>();
+            camblood = cam ? cam.transform.GetChild(0).gameObject : null;
             
             if (camblood == null)
             {
@@ -114,7 +115,8 @@ namespace CoverShooter
 				transform.Find ("MiniMapIcon").GetComponent<SpriteRenderer> ().sprite = null;
                 Invoke("DelayFailPage", 3);
                 _isdead = true;
-                PlayerController.starttime = Time.time - PlayerController.starttime;
+                if (isplayer && isLocalPlayer)
+                    PlayerController.starttime = Time.time - PlayerController.starttime;
                 if (GetComponent<AIController>()){
                     GameManager.enemieskilled++;
                 }
@@ -180,7 +182,7 @@ namespace CoverShooter
 
 
 
-            if (hit.Attacker.GetComponent<AIController>())
+            else if (hit.Attacker.GetComponent<AIController>())
             {
                HittedByAi(hit);
             }

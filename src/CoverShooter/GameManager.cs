@@ -45,7 +45,7 @@ namespace CoverShooter
 			int kc = PlayerPrefs.GetInt ("GloryRankKillCount", 0);
 			kc = kc + no;
 			PlayerPrefs.SetInt ("GloryRankKillCount", kc);
-			if (kc >= rankkillercount [PlayerRank]) {
+			if (PlayerRank > 1 && kc >= rankkillercount [PlayerRank]) {
 				PlayerRank = PlayerRank - 1;
 				KillCount = 0;
 				rankup = true;

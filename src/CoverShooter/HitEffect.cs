@@ -40,7 +40,7 @@ namespace CoverShooter
             // surface.
             fx.transform.position = hit.Position + hit.Normal * .1f;
             fx.SetActive(true);
-            Destroy(fx, 4);
+            Destroy(fx, DestroyAfter);
         }
 
         void OnValidate()

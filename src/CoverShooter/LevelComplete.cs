@@ -77,16 +77,18 @@ namespace CoverShooter
             }
 
             int currentrank = GameManager.PlayerRank;
-            rankdisplay.text = string.Format("{00}", currentrank);
+            rankdisplay.text = string.Format("{0:00}", currentrank);
             // The icon index runs backwards from rank: rank 10 uses icon 0, rank 1 uses icon 9. A
             // rank above 10 or below 0 goes out of range.
             CurrentRank.sprite = achievementicons[10-currentrank];
 
             //displaying time played
+            PlayerController.starttime = Time.time - PlayerController.starttime;
             float second = PlayerController.starttime / 60.0f;
             float minute = second / 60.0f;
             FailPopup.playedtime = PlayerController.starttime;
             FailPopup.timeplayed = string.Format("{0:00}:{1:00}", Mathf.FloorToInt(second), Mathf.FloorToInt(PlayerController.starttime % 60));
+            timeplayed.text = FailPopup.timeplayed;
 
             //displaying enemies killed
             enemieskilled.text = GameManager.enemieskilled.ToString();

@@ -157,7 +157,7 @@ namespace CoverShooter
 			{
 				if(Input.GetTouch(i).phase==TouchPhase.Began)
 				{	
-					globaltouchid = fid=i;
+					globaltouchid = fid=Input.GetTouch(i).fingerId;
 					ipos = joystick.transform.position;
 					
 				}
@@ -187,7 +187,7 @@ namespace CoverShooter
 						jstickdir.transform.localPosition = new Vector3(-22f,0,0);
 						jstickdir.transform.eulerAngles = Vector3.zero;
 
-						if(i==fid)
+						if(t.fingerId==fid)
 						{
 						joystick.transform.position = ipos;
 						fid=-10;
@@ -199,7 +199,7 @@ namespace CoverShooter
 
 					if(t.phase == TouchPhase.Began)
 					{
-						if(i==fid)
+						if(t.fingerId==fid)
 						{
 							jstickdir.transform.localPosition = Vector3.zero;
 							jstickdir.transform.eulerAngles = Vector3.zero;
@@ -209,7 +209,7 @@ namespace CoverShooter
 
 				if(t.phase == TouchPhase.Moved)
 				{
-					if(i==fid)
+					if(t.fingerId==fid)
 					{
 						float rot = Mathf.Atan2(t.position.y-ipos.y,t.position.x-ipos.x);;
 						
@@ -411,13 +411,24 @@ namespace CoverShooter
 			print("NETWORK DESTROY FROM PLAYERCONTROLER..");
 		}
 
+		EventTrigger trigger, trigger2;
+		EventTrigger.Entry entry, entry2;
+
+		void OnDestroy()
+		{
+			if(trigger)
+				trigger.triggers.Remove(entry);
+			if(trigger2)
+				trigger2.triggers.Remove(entry2);
+		}
+
 		public override void OnStartLocalPlayer ()
 		{
 			ThirdPersonCamera cam = FindObjectOfType<ThirdPersonCamera>();
 			cam.Target = this.gameObject;
 			
-			EventTrigger trigger = GameObject.Find("Shoot").GetComponent<EventTrigger>();
-			EventTrigger.Entry entry = new EventTrigger.Entry();
+			trigger = GameObject.Find("Shoot").GetComponent<EventTrigger>();
+			entry = new EventTrigger.Entry();
 			entry.eventID = EventTriggerType.PointerDown;
 			entry.callback.AddListener((data) => { OnPointerDownDel((PointerEventData)data); });
 			trigger.triggers.Add(entry);
@@ -431,8 +442,8 @@ namespace CoverShooter
 
 			jstickdir = joystick.transform.GetChild(0).gameObject;
 
-			EventTrigger trigger2 = joystick.GetComponent<EventTrigger>();
-			EventTrigger.Entry entry2 = new EventTrigger.Entry();
+			trigger2 = joystick.GetComponent<EventTrigger>();
+			entry2 = new EventTrigger.Entry();
 			entry2.eventID = EventTriggerType.PointerDown;
 			entry2.callback.AddListener((data) => { OnPointerDownJoystick((PointerEventData)data); });
 			trigger2.triggers.Add(entry2);

@@ -292,7 +292,7 @@ namespace CoverShooter
             var weapons = PlayerPrefsX.GetBoolArray("LineOfControlWeapons", true, 10);
             // Mirrors UpdateText so gun 0 can be selected without a purchase.
             weapons[0] = false;
-            if (weapons[_currentgunindex])
+            if (weapons[_currentgunindex] && GunDesc[_currentgunindex].cost != 0)
             {
                 // Coins are taken only when the balance covers the price; the unlock is saved in
                 // the same branch.
@@ -464,6 +464,7 @@ namespace CoverShooter
         {
             gname.text = JacketDesc[_currentjacketindex].name;
             guncost.text = JacketDesc[_currentjacketindex].cost.ToString();
+            status.text = PlayerPrefsX.GetIntArray("LineOfControlJacketCunt", 0, 3)[_currentjacketindex].ToString();
             inbuyrsel.text = "BUY";
             gundescription.text = JacketDesc[_currentjacketindex].description;
         }
@@ -472,8 +473,11 @@ namespace CoverShooter
         {
             if (GameManager.Coins >= JacketDesc[_currentjacketindex].cost)
             {
-                // Jacket purchases only deduct coins; no jacket ownership is stored here.
                 GameManager.Coins -= JacketDesc[_currentjacketindex].cost;
+                // Each purchase adds one jacket of the selected type to the stored count.
+                int[] jackets = PlayerPrefsX.GetIntArray("LineOfControlJacketCunt", 0, 3);
+                jackets[_currentjacketindex]++;
+                PlayerPrefsX.SetIntArray("LineOfControlJacketCunt", jackets);
                 UpdateJacketTexts();
                 availablecoins.text = GameManager.Coins.ToString();
             }

@@ -79,6 +79,7 @@ namespace UnityEngine
 
     public struct Touch
     {
+        public int fingerId;
         public TouchPhase phase;
         public Vector2 position;
     }
