@@ -74,9 +74,9 @@ public class EnemyPatrol : MonoBehaviour
     {
         SetEnemySpeed();
 
-        // remainingDistance can read 0 while a path is still pending, so this can fire right after
-        // a destination is set.
-        if (agent.remainingDistance <= 0.2f)
+        // remainingDistance can read 0 while a path is still pending, so a pending path is not
+        // taken as arrival.
+        if (!agent.pathPending && agent.remainingDistance <= 0.2f)
         {
             StartCoroutine("EnemyWaitAtNode");
         }
@@ -117,9 +117,8 @@ public class EnemyPatrol : MonoBehaviour
         }
 
         // Advances then wraps: after moving to the last index, DestPoint becomes -1 so the next
-        // increment gives 0. With 3 points the order is 1, 2, 0, 1, 2, 0. A single-point array
-        // makes DestPoint 1 here, which is out of range.
-        DestPoint = (DestPoint + 1);
+        // increment gives 0. With 3 points the order is 1, 2, 0, 1, 2, 0; a single point stays 0.
+        DestPoint = (DestPoint + 1) % PatrolBetweenPoints.Length;
         agent.destination = PatrolBetweenPoints[DestPoint].position;
 
         if (DestPoint == PatrolBetweenPoints.Length - 1)

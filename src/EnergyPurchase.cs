@@ -65,6 +65,7 @@ public class EnergyPurchase : MonoBehaviour {
 			CoverShooter.GameManager.GetTimerEnergies ();
 			energylifes.text = CoverShooter.GameManager.energy + "/" + CoverShooter.GameManager.MaxEnergies;
 			CoverShooter.GameManager.SaveCurrentTime ();
+			timeleft = maxmins;
 		}
 		// Example: 1800 - 75 elapsed gives 1725, shown as 28:45.
 		timer.text = string.Format ("{0:00}", (timeleft / 60)) + ":" + string.Format ("{0:00}", (timeleft % 60));

@@ -28,6 +28,9 @@ public class Exploid : MonoBehaviour {
 	{
 		if (col && col.GetComponent<CoverShooter.AIController> () && col.GetComponent<CoverShooter.AIController>()) {
 			Destroy (col.gameObject);
+			// The object goes at the end of the frame; its collider is switched off so a later
+			// physics step cannot count it again.
+			col.enabled = false;
 			GameObject objd = Instantiate (col.GetComponent<CoverShooter.HitEffect> ().RagDollPrefab);
 			objd.transform.position = col.gameObject.transform.position;
 			// Direction points away from the blast, tipped upward by one unit, then multiplied by

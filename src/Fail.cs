@@ -48,7 +48,7 @@ public class Fail : MonoBehaviour {
 		int pr = CoverShooter.GameManager.PlayerRank;
 		// Rank counts down from 10, the starting value, toward 1. The icon index is 10 - rank, so
 		// the next rank's icon comes one slot later. At rank 1 there is no upcoming rank.
-		rankdisplay.text = string.Format ("{00}", pr);
+		rankdisplay.text = string.Format ("{0:00}", pr);
 		rankprogress.fillAmount = CoverShooter.GameManager.GetRankProgress ();
 		CurrentRank.sprite = achievementicons [10 - pr];
 		if (pr > 1) {
@@ -118,7 +118,7 @@ public class Fail : MonoBehaviour {
 			killc = CoverShooter.MainController.obj.MyPlayer.GetComponent<CoverShooter.CharacterHealth> ().IKilledCount;
 		}
 		CoverShooter.GameManager.PlayersKilled (killc);
-		killcount.text = string.Format ("{00}", killc);
+		killcount.text = string.Format ("{0:00}", killc);
 		killbonus.text = ((killc*200).ToString ());
 		timetaken.text = FailPopup.timeplayed;
 		int tb = Random.Range (50, 100);

@@ -77,6 +77,7 @@ public class MultiplayerUI : MonoBehaviour
     void OnDestroy()
     {
         AdsManager.CoinsAddedEvent -= UpdateCoinsText;
+        PlayGameServicesHandler.PlayGamesSignInEvent -= SetGplusStatus;
     }
 
     public void UpdateCoinsText(int totalCoins)
@@ -247,8 +248,9 @@ public class MultiplayerUI : MonoBehaviour
     public void GoogleSignInClick()
     {
         PlayGameServicesHandler.Instance.PlayGamesButtonClick();
-        // Subscribed after the click starts sign-in; SetGplusStatus removes it only on success, so
-        // each failed attempt leaves one more handler attached.
+        // Subscribed after the click starts sign-in; removed first so repeated attempts keep one
+        // handler, and removed on success and in OnDestroy.
+        PlayGameServicesHandler.PlayGamesSignInEvent -= SetGplusStatus;
         PlayGameServicesHandler.PlayGamesSignInEvent += SetGplusStatus;
     }
     public void SubmitNameClick()
@@ -562,8 +564,8 @@ public class MultiplayerUI : MonoBehaviour
         }
     }
     /// <summary>
-    /// Joins the first match that still has a free slot; if every match is full nothing is sent and
-    /// the search screen stays up.
+    /// Joins the first match that still has a free slot and drops it from the list, so a failed join
+    /// tries the next one; when none is left a new match is created.
     /// </summary>
     void SelectRandomMatchFromList()
     {
@@ -572,10 +574,12 @@ public class MultiplayerUI : MonoBehaviour
             MatchInfoSnapshot item = totalmatches[i];
             if (item.currentSize < item.maxSize)
             {
+                totalmatches.RemoveAt(i);
                 NetworkManager.singleton.matchMaker.JoinMatch(item.networkId, "", "", "", 0, 0, MatchJoinCallBack);
-                break;
+                return;
             }
         }
+        CreateNewMatch();
     }
 
     void MatchJoinCallBack(bool success, string ext, MatchInfo info)
@@ -593,8 +597,7 @@ public class MultiplayerUI : MonoBehaviour
         }
         else
         {
-            // On failure this retries from the top of the same list, so it can keep picking the
-            // same match that just failed.
+            // The failed match was dropped from the list, so this tries the next one.
             SelectRandomMatchFromList();
         }
     }
@@ -624,6 +627,11 @@ public class MultiplayerUI : MonoBehaviour
             nodeid = info.nodeId;
             networkid = info.networkId;
 
+        }
+        else
+        {
+            HideSearchScreen();
+            StatusDisp.text = "Could not create a match.";
         }
     }
 }

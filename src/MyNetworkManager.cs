@@ -32,7 +32,7 @@ public class MyNetworkManager : NetworkManager
 
     public void StartMatchMaker()
     {
-        if (NetworkManager.singleton.matchMaker)
+        if (!NetworkManager.singleton.matchMaker)
         {
             NetworkManager.singleton.StartMatchMaker();
         }

@@ -71,8 +71,7 @@ public class RNetworkMaster : MonoBehaviour
                 totalmatches.Add(mts[count]);
             }
 
-            // Hosting starts only when the list is empty. A list made up only of full matches goes
-            // to the join path, where no join is attempted.
+            // An empty list hosts at once; a list with no free slot hosts from the join path.
             if (totalmatches.Count <= 0)
             {
                 print("No Match Found");
@@ -92,7 +91,7 @@ public class RNetworkMaster : MonoBehaviour
 
     /// <summary>
     /// Despite the name this walks the list in order and joins the first match whose current size
-    /// is below its max size.
+    /// is below its max size, dropping it from the list; with none left it hosts a new match.
     /// </summary>
     void SelectRandomMatchFromList()
     {
@@ -102,10 +101,12 @@ public class RNetworkMaster : MonoBehaviour
 
             if (mt.currentSize < mt.maxSize)
             {
+                totalmatches.RemoveAt(count);
                 mymanager.matchMaker.JoinMatch(mt.networkId, string.Empty, string.Empty, string.Empty, 0, 0, MatchJoinCallBack);
-                break;
+                return;
             }
         }
+        CreateNewMatch();
     }
 
     void MatchJoinCallBack(bool success, string ext, MatchInfo info)
@@ -122,8 +123,7 @@ public class RNetworkMaster : MonoBehaviour
         }
         else
         {
-            // A failed join scans the same list from the start again, so the match that failed can
-            // be picked again.
+            // The failed match was dropped from the list, so this tries the next one.
             SelectRandomMatchFromList();
         }
     }

@@ -27,11 +27,12 @@ public class SinglePlayer : MonoBehaviour
 		singleplayermode=true;
 		// Entries 2 and 3 are swapped before indexing OnLineScenes, so carousel order differs from
 		// scene order there; the themeno argument is not used, the carousel index decides.
+		int scene = current;
 		if (current == 2)
-			current = 3;
+			scene = 3;
 		else if(current==3)
-			current=2;
-		NetworkManager.singleton.onlineScene = MyNetworkManager.obj.OnLineScenes[current];
+			scene=2;
+		NetworkManager.singleton.onlineScene = MyNetworkManager.obj.OnLineScenes[scene];
 
 		// The online scene must be set before StartHost, since hosting loads it.
 		NetworkManager.singleton.StartHost ();

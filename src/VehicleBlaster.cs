@@ -58,8 +58,8 @@ public class VehicleBlaster : MonoBehaviour {
 					Destroy (ExploidParts [i], 5f);
 			} else
 				Destroy (ExploidParts [i], 5f);
-			Destroy (gameObject, 4f);
-            LCChecker.singleton.RemoveCurrentDest(gameObject);
         }
+        Destroy (gameObject, 4f);
+        LCChecker.singleton.RemoveCurrentDest(gameObject);
     }
 }

@@ -97,6 +97,19 @@ public class LobbyTests : GameTest
     }
 
     [Fact]
+    public void QuickPlayCreatesAMatchWhenTheOpenOneFillsBeforeTheJoin()
+    {
+        Scenes.OtherMatch("Fullxx@Old City", 1);
+        MatchInfo open = Scenes.OtherMatch("Openxx@Old City", 2);
+        MenuScene s = OpenLobby();
+        s.lobby.PlayAsGuestClick();
+        s.lobby.AutoJoinMatch();
+        Scenes.Obj("Rival").AddComponent<NetworkMatch>().JoinMatch(open.networkId, "", "", "", 0, 0, (ok, e, mi) => { });
+        Engine.Run(0.06f);
+        Assert.Equal("host", MyNetworkManager.joinedas);
+    }
+
+    [Fact]
     public void CreateUsesTheTypedNameChosenThemeAndSliderSize()
     {
         MenuScene s = OpenLobby();
@@ -152,9 +165,18 @@ public class NetworkTests : GameTest
         Engine.Run(0.04f);
         Assert.Equal("Starting Scene.", r.statustext.text);
         Assert.Equal(open.networkId, RNetworkMaster.networkid);
+    }
+
+    [Fact]
+    public void QuickMatchHostsWhenTheOpenMatchFillsBeforeTheJoin()
+    {
+        Scenes.OtherMatch("Full", 1);
+        MatchInfo open = Scenes.OtherMatch("Open", 2);
+        RNetworkMaster r = Master();
         r.OnFindMatchClick();
-        Engine.Run(0.04f);
-        Assert.Equal("Joining a Match..Please wait.", r.statustext.text);
+        Scenes.Obj("Rival").AddComponent<NetworkMatch>().JoinMatch(open.networkId, "", "", "", 0, 0, (ok, e, mi) => { });
+        Engine.Run(0.06f);
+        Assert.Equal("Starting as Host..", r.statustext.text);
     }
 
     [Fact]
@@ -286,6 +308,8 @@ public class NetworkTests : GameTest
         Engine.Run(0.04f);
         m.DestroyExistingMatch();
         Assert.False(NetworkServer.active || m.isNetworkActive);
+        m.StartMatchMaker();
+        Assert.True(m.matchMaker);
     }
 
     [Fact]

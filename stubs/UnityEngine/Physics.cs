@@ -164,6 +164,9 @@ namespace UnityEngine.AI
             set { target = value; hasPath = true; }
         }
 
+        /// <summary>Paths are found at once here, so none is ever pending.</summary>
+        public bool pathPending { get { return false; } }
+
         public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, target) : 0; } }
 
         public void Stop() { isStopped = true; }
