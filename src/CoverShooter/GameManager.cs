@@ -95,6 +95,19 @@ namespace CoverShooter
 			amounts [index] = count;
 			PlayerPrefsX.SetIntArray ("LineOfControlHealthCunt", amounts);
 		}
+		//Jackets
+		public static int GetJackets(int index)
+		{
+			int[] amounts = PlayerPrefsX.GetIntArray ("LineOfControlJacketCunt", 0, 3);
+			return amounts [index];
+		}
+
+		public static void SetJackets(int index,int count)
+		{
+			int[] amounts = PlayerPrefsX.GetIntArray ("LineOfControlJacketCunt", 0, 3);
+			amounts [index] = count;
+			PlayerPrefsX.SetIntArray ("LineOfControlJacketCunt", amounts);
+		}
 
 		public static int MaxEnergies = 10;
 		/// <summary>

@@ -464,7 +464,7 @@ namespace CoverShooter
         {
             gname.text = JacketDesc[_currentjacketindex].name;
             guncost.text = JacketDesc[_currentjacketindex].cost.ToString();
-            status.text = PlayerPrefsX.GetIntArray("LineOfControlJacketCunt", 0, 3)[_currentjacketindex].ToString();
+            status.text = GameManager.GetJackets(_currentjacketindex).ToString();
             inbuyrsel.text = "BUY";
             gundescription.text = JacketDesc[_currentjacketindex].description;
         }
@@ -475,9 +475,7 @@ namespace CoverShooter
             {
                 GameManager.Coins -= JacketDesc[_currentjacketindex].cost;
                 // Each purchase adds one jacket of the selected type to the stored count.
-                int[] jackets = PlayerPrefsX.GetIntArray("LineOfControlJacketCunt", 0, 3);
-                jackets[_currentjacketindex]++;
-                PlayerPrefsX.SetIntArray("LineOfControlJacketCunt", jackets);
+                GameManager.SetJackets(_currentjacketindex, GameManager.GetJackets(_currentjacketindex) + 1);
                 UpdateJacketTexts();
                 availablecoins.text = GameManager.Coins.ToString();
             }
