@@ -208,7 +208,7 @@ public class PropTests : GameTest
         Engine.Step();
         g.SendMessage("OnHit", new Hit(new Vector3(0, 1, 0), Vector3.up, 10, null));
         g.SendMessage("OnHit", new Hit(new Vector3(0, 1, 0), Vector3.up, 10, null));
-        Assert.Single(Debug.log.Where(l => l == "Got in to targetboard hitt.."));
+        Assert.Single(Debug.log, l => l == "Got in to targetboard hitt..");
         Assert.Equal(new Vector3(0, 1, 0), GameObject.Find("eff(Clone)").transform.position);
         Engine.Run(1f);
         Assert.Equal(0, g.transform.localEulerAngles.x, 2);
