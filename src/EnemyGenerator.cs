@@ -23,7 +23,7 @@ public class EnemyGenerator : MonoBehaviour
         {
             if(allenemies[i]==null)
             {
-                allenemies[i] = (GameObject)Instantiate(enemyref);
+                allenemies[i] = Instantiate(enemyref);
                 allenemies[i].transform.position= spawnposition[UnityEngine.Random.Range(0, spawnposition.Length)].transform.position;
                 print("EnemyGenerated..");
                 break;

@@ -91,7 +91,7 @@ public class MyNetworkManager : NetworkManager
 
 
         // Each player spawns at the next start position, so the scene needs at least one.
-        GameObject player = (GameObject)GameObject.Instantiate(playerPrefab, GetStartPosition().position, Quaternion.identity);
+        GameObject player = GameObject.Instantiate(playerPrefab, GetStartPosition().position, Quaternion.identity);
         NetworkServer.AddPlayerForConnection(conn, player, pcid);
 
     }

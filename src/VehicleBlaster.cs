@@ -25,7 +25,7 @@ public class VehicleBlaster : MonoBehaviour {
 
     public void BlastThis()
     {
-        GameObject exEff = (GameObject)Instantiate(ExploidEffect, transform.position, transform.rotation);
+        GameObject exEff = Instantiate(ExploidEffect, transform.position, transform.rotation);
         Destroy(exEff, 3f);
         if (MainBodyReplacer)
         {

@@ -33,7 +33,7 @@ namespace CoverShooter
         {
             if (Effect == null) return;
 
-            GameObject fx = (GameObject)Instantiate(Effect);
+            GameObject fx = Instantiate(Effect);
             // Kept at the scene root so the effect does not follow any parent.
             fx.transform.parent = null;
             // Pushed 0.1 units along the surface normal so the effect sits just off the hit

@@ -473,7 +473,7 @@ namespace CoverShooter
 			}
 
 			NetworkConnection connectionToClient = me.GetComponent<PlayerController>().connectionToClient;
-			GameObject go = (GameObject)Instantiate(NetworkManager.singleton.playerPrefab, LCChecker.respawnlocation, Quaternion.identity);
+			GameObject go = Instantiate(NetworkManager.singleton.playerPrefab, LCChecker.respawnlocation, Quaternion.identity);
 			Destroy(me);
 
 			NetworkServer.ReplacePlayerForConnection (connectionToClient, go, playerControllerId);

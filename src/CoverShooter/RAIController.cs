@@ -156,7 +156,7 @@ namespace CoverShooter
         /// Enemy, sending OnHit to whatever it strikes.
         /// </summary>
         void Eff () {
-            GameObject eff = Instantiate(FireEff, GunPoint.position, transform.rotation) as GameObject;
+            GameObject eff = Instantiate(FireEff, GunPoint.position, transform.rotation);
             //Add Bullet Impact Effect
             RaycastHit hit;
             Vector3 dir = (Enemy.position - GunPoint.position).normalized;

@@ -17,7 +17,7 @@ namespace CoverShooter{
 				return;
 			_ishit = true;
 			if(eff!=null){
-				GameObject effobj = (GameObject)Instantiate(eff);
+				GameObject effobj = Instantiate(eff);
 				effobj.transform.position = hit.Position;
 				Destroy(effobj,2);
 			}
