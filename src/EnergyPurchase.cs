@@ -57,15 +57,15 @@ public class EnergyPurchase : MonoBehaviour {
 	void GetTime()
 	{
 		System.TimeSpan timediff = CoverShooter.GameManager.GetTimeDiff ();
-		int maxmins = 1800;
+		int maxsecs = 1800;
 		int timetaken = (int)timediff.TotalSeconds;
-		int timeleft = maxmins - timetaken;
+		int timeleft = maxsecs - timetaken;
 		print ("Got timer.." + timetaken + " gt:" + timeleft);
-		if (timetaken >= maxmins) {
+		if (timetaken >= maxsecs) {
 			CoverShooter.GameManager.GetTimerEnergies ();
 			energylifes.text = CoverShooter.GameManager.energy + "/" + CoverShooter.GameManager.MaxEnergies;
 			CoverShooter.GameManager.SaveCurrentTime ();
-			timeleft = maxmins;
+			timeleft = maxsecs;
 		}
 		// Example: 1800 - 75 elapsed gives 1725, shown as 28:45.
 		timer.text = string.Format ("{0:00}", (timeleft / 60)) + ":" + string.Format ("{0:00}", (timeleft % 60));

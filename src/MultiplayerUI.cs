@@ -506,7 +506,7 @@ public class MultiplayerUI : MonoBehaviour
                 }
                 else
                 {
-                    SelectRandomMatchFromList();
+                    JoinFirstOpenMatch();
                     StatusDisp.text = "Joining a Match..Please wait.";
                 }
             }
@@ -533,12 +533,12 @@ public class MultiplayerUI : MonoBehaviour
                     x++;
                     MatchInfoSnapshot item = totalmatches[i];
                     string whole = item.name;
-                    // Names without "xx@" give a one-element array, so dx[1] throws for rows
+                    // Names without "xx@" give a one-element array, so nameparts[1] throws for rows
                     // created outside this menu.
-                    string[] dx = Regex.Split(whole, "xx@");
-                    nd.transform.GetChild(0).GetComponent<Text>().text = dx[0];
+                    string[] nameparts = Regex.Split(whole, "xx@");
+                    nd.transform.GetChild(0).GetComponent<Text>().text = nameparts[0];
                     nd.transform.GetChild(1).GetComponent<Text>().text = item.currentSize.ToString() + "/" + item.maxSize.ToString();
-                    nd.transform.GetChild(2).GetComponent<Text>().text = dx[1];
+                    nd.transform.GetChild(2).GetComponent<Text>().text = nameparts[1];
                     allnodes.Add(nd);
 
                     EventTrigger trigger = nd.GetComponent<EventTrigger>();
@@ -567,7 +567,7 @@ public class MultiplayerUI : MonoBehaviour
     /// Joins the first match that still has a free slot and drops it from the list, so a failed join
     /// tries the next one; when none is left a new match is created.
     /// </summary>
-    void SelectRandomMatchFromList()
+    void JoinFirstOpenMatch()
     {
         for (int i = 0; i < totalmatches.Count; i++)
         {
@@ -598,7 +598,7 @@ public class MultiplayerUI : MonoBehaviour
         else
         {
             // The failed match was dropped from the list, so this tries the next one.
-            SelectRandomMatchFromList();
+            JoinFirstOpenMatch();
         }
     }
 

@@ -21,13 +21,13 @@ public class MyNetworkMigrationManager : NetworkMigrationManager
         base.OnClientDisconnectedFromHost(conn, out sceneChange);
         UIManager.obj.ShowDisconnectPopup();
 
-        bool hi = false;
-        // FindNewHost picks the next host from known peers and says, through hi, whether that is
+        bool isnewhost;
+        // FindNewHost picks the next host from known peers and says, through isnewhost, whether that is
         // this peer.
-        base.FindNewHost(out mypeerinfo, out hi);
+        base.FindNewHost(out mypeerinfo, out isnewhost);
         nexthost = mypeerinfo;
 
-        if (hi)
+        if (isnewhost)
         {
             // Players who left on purpose set this flag, so they do not take over hosting.
             if (!_isexited)

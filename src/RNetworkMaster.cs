@@ -83,17 +83,17 @@ public class RNetworkMaster : MonoBehaviour
             }
             else
             {
-                SelectRandomMatchFromList();
+                JoinFirstOpenMatch();
                 statustext.text = "Joining a Match..Please wait.";
             }
         }
     }
 
     /// <summary>
-    /// Despite the name this walks the list in order and joins the first match whose current size
-    /// is below its max size, dropping it from the list; with none left it hosts a new match.
+    /// Walks the list in order and joins the first match whose current size is below its max
+    /// size, dropping it from the list; with none left it hosts a new match.
     /// </summary>
-    void SelectRandomMatchFromList()
+    void JoinFirstOpenMatch()
     {
         for (int count = 0; count < totalmatches.Count; count++)
         {
@@ -124,7 +124,7 @@ public class RNetworkMaster : MonoBehaviour
         else
         {
             // The failed match was dropped from the list, so this tries the next one.
-            SelectRandomMatchFromList();
+            JoinFirstOpenMatch();
         }
     }
 

@@ -491,13 +491,13 @@ public class UIManager : MonoBehaviour
 	public void UpdateMissileText ()
 	{
 		if (Ingamemissilecount) {
-			int a = GameManager.Missiles;
+			int missiles = GameManager.Missiles;
 			// With no missiles a "+" prompts buying more; otherwise the count is padded to two
 			// digits, e.g. 5 shows "05".
-			if (a <= 0)
+			if (missiles <= 0)
 				Ingamemissilecount.text = "+";
 			else
-				Ingamemissilecount.text = string.Format ("{0:00}", a);
+				Ingamemissilecount.text = string.Format ("{0:00}", missiles);
 		}
 	}
 }

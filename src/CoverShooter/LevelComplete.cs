@@ -84,10 +84,9 @@ namespace CoverShooter
 
             //displaying time played
             PlayerController.starttime = Time.time - PlayerController.starttime;
-            float second = PlayerController.starttime / 60.0f;
-            float minute = second / 60.0f;
+            float minutes = PlayerController.starttime / 60.0f;
             FailPopup.playedtime = PlayerController.starttime;
-            FailPopup.timeplayed = string.Format("{0:00}:{1:00}", Mathf.FloorToInt(second), Mathf.FloorToInt(PlayerController.starttime % 60));
+            FailPopup.timeplayed = string.Format("{0:00}:{1:00}", Mathf.FloorToInt(minutes), Mathf.FloorToInt(PlayerController.starttime % 60));
             timeplayed.text = FailPopup.timeplayed;
 
             //displaying enemies killed
