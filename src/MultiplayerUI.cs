@@ -216,7 +216,6 @@ public class MultiplayerUI : MonoBehaviour
     {
         foreach (var item in allnodes)
         {
-            Color c = item.GetComponent<Image>().color;
             item.GetComponent<Image>().color = NormalColor;
         }
 
@@ -518,19 +517,15 @@ public class MultiplayerUI : MonoBehaviour
                     Destroy(allnodes[i]);
                 }
                 allnodes.Clear();
-                int x = 0;
-
                 for (int i = 0; i < totalmatches.Count; i++)
                 {
-                    GameObject nd = null;
-                    nd = Instantiate(refnode);
+                    GameObject nd = Instantiate(refnode);
                     nd.SetActive(true);
                     nd.transform.parent = refnode.transform.parent;
                     nd.transform.localPosition = refnode.transform.localPosition;
                     nd.transform.localScale = refnode.transform.localScale;
 
-                    nd.name = "Row_" + x;
-                    x++;
+                    nd.name = "Row_" + i;
                     MatchInfoSnapshot item = totalmatches[i];
                     string whole = item.name;
                     // Names without "xx@" give a one-element array, so nameparts[1] throws for rows

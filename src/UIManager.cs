@@ -70,8 +70,7 @@ public class UIManager : MonoBehaviour
 	/// </summary>
 	string PopOutLast ()
 	{
-		string returnstring = null;
-		returnstring = prepages [prepages.Count - 1];
+		string returnstring = prepages [prepages.Count - 1];
 		prepages.RemoveAt (prepages.Count - 1);
 		return returnstring;
 	}

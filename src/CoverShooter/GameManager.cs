@@ -56,10 +56,8 @@ namespace CoverShooter
 		}
 		public static float GetRankProgress()
 		{
-			int ir = KillCount;
 			// Example: 1 kill at rank 10 gives 1/2 = 0.5 fill.
-			float prog = ((float)ir)/((float)rankkillercount [PlayerRank]);
-			return prog;
+			return (float)KillCount / rankkillercount [PlayerRank];
 		}
 		public static int Coins{
 			get{return PlayerPrefs.GetInt ("LineOfControlCoins", 0);}set{PlayerPrefs.SetInt ("LineOfControlCoins", value);}

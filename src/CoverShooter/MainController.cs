@@ -59,8 +59,7 @@ namespace CoverShooter
         public override bool OnSerialize(NetworkWriter writer, bool forceAll)
         {
             // Nothing is written, so this behaviour never syncs any state.
-            bool dataWritten = false;
-            return dataWritten;
+            return false;
         }
 
         // deserialize - take in a reader

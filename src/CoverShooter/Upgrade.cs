@@ -235,18 +235,12 @@ namespace CoverShooter
             // The first gun is always shown as unlocked in the UI, whatever is stored. This local
             // change is not saved.
             weapons[0] = false;
-            Vector3 range_scale = range.localScale;
             var gun = GunDesc[_currentgunindex];
             // Stat bars are drawn by scaling the bar's x, so gun stats are used directly as scale
             // factors, for example 0.5 gives a half-length bar.
-            range_scale.x = gun.range;
-            iTween.ScaleTo(range.gameObject, iTween.Hash("x", range_scale.x, "time", .5f));
-            range_scale = accuracy.localScale;
-            range_scale.x = gun.accuracy;
-            iTween.ScaleTo(accuracy.gameObject, iTween.Hash("x", range_scale.x, "time", .5f));
-            range_scale = stability.localScale;
-            range_scale.x = gun.stability;
-            iTween.ScaleTo(stability.gameObject, iTween.Hash("x", range_scale.x, "time", .5f));
+            iTween.ScaleTo(range.gameObject, iTween.Hash("x", gun.range, "time", .5f));
+            iTween.ScaleTo(accuracy.gameObject, iTween.Hash("x", gun.accuracy, "time", .5f));
+            iTween.ScaleTo(stability.gameObject, iTween.Hash("x", gun.stability, "time", .5f));
 
             gundescription.text = gun.description;
             gname.text = gun.name;
