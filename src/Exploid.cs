@@ -26,7 +26,7 @@ public class Exploid : MonoBehaviour {
 	}
 	void OnTriggerStay(Collider col)
 	{
-		if (col && col.GetComponent<CoverShooter.AIController> () && col.GetComponent<CoverShooter.AIController>()) {
+		if (col && col.GetComponent<CoverShooter.AIController> ()) {
 			Destroy (col.gameObject);
 			// The object goes at the end of the frame; its collider is switched off so a later
 			// physics step cannot count it again.

@@ -60,12 +60,12 @@ public class Store : MonoBehaviour
 	public void OnBackClick(){
 		// Records Store as the previous page; this goes to PrevShowedPage, not the back-navigation
 		// history.
-		UIManager.obj.SetPrevPageAs(Pages.Store);;
+		UIManager.obj.SetPrevPageAs(Pages.Store);
 		UIManager.obj.ShowMenu();
 	}
 
 	public void OnCashClick(){
-		UIManager.obj.SetPrevPageAs(Pages.Store);;
+		UIManager.obj.SetPrevPageAs(Pages.Store);
 		UIManager.obj.ShowCoinPurchases();
 	}
 

@@ -153,8 +153,8 @@ public class UIManager : MonoBehaviour
 			ShowLevelSelection ();
 			defaultpage = string.Empty;
 		} else {
-			// 0 means the enum's first value; only these four pages are restored at start.
-			if (ShowingPage == 0)
+			// Only these four pages are restored at start.
+			if (ShowingPage == Pages.Menu)
 				ShowMenu ();
 			if (ShowingPage == Pages.PlayerStats)
 				ShowPlayerStats ();

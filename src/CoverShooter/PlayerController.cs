@@ -211,7 +211,7 @@ namespace CoverShooter
 				{
 					if(t.fingerId==fid)
 					{
-						float rot = Mathf.Atan2(t.position.y-ipos.y,t.position.x-ipos.x);;
+						float rot = Mathf.Atan2(t.position.y-ipos.y,t.position.x-ipos.x);
 						
 						rot = Mathf.Rad2Deg * rot;
 						if(rot<0)

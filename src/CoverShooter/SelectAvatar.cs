@@ -7,12 +7,12 @@ namespace CoverShooter
 {
     public class SelectAvatar : MonoBehaviour
     {
+        private int CurrentSlider;
+
         /// <summary>
         /// selectedchar is 1-based, from 1 to 5, and every array below is indexed with selectedchar
         /// - 1.
         /// </summary>
-        private int CurrentSlider;
-
         private int selectedchar = 1;
 
         private string[] CharacterNames = { "Simon" , "Alex" , "Jason" , "Travers" , "Jake" };
