@@ -121,19 +121,19 @@ public class Fail : MonoBehaviour {
 		killcount.text = string.Format ("{0:00}", killc);
 		killbonus.text = ((killc*200).ToString ());
 		timetaken.text = FailPopup.timeplayed;
-		int tb = Random.Range (50, 100);
-		timebonus.text = tb.ToString ();
-		int bf = Random.Range (0, 500);
-		bonusearned.text = bf.ToString ();
+		int timebonusamt = Random.Range (50, 100);
+		timebonus.text = timebonusamt.ToString ();
+		int bonusamt = Random.Range (0, 500);
+		bonusearned.text = bonusamt.ToString ();
 		// Example: 3 kills give 600, plus time bonus 70 and bonus 200, for a grand total of 870
 		// coins credited.
-		int tc = ((killc * 200) + tb + bf);
-		grandtotal.text = tc.ToString ();
+		int totalamt = ((killc * 200) + timebonusamt + bonusamt);
+		grandtotal.text = totalamt.ToString ();
 		// This overwrites the rank text that OnEnable already set.
 		rankdisplay.text = Random.Range (10, 15).ToString ();
 		respawncount.text = FailPopup.respawncount.ToString ();
 		respawncash.text = (FailPopup.respawncount*50).ToString();
-		CoverShooter.GameManager.Coins += tc;
+		CoverShooter.GameManager.Coins += totalamt;
 	}
 
 	public void OnBackClick()
