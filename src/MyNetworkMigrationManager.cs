@@ -22,8 +22,8 @@ public class MyNetworkMigrationManager : NetworkMigrationManager
         UIManager.obj.ShowDisconnectPopup();
 
         bool isnewhost;
-        // FindNewHost picks the next host from known peers and says, through isnewhost, whether that is
-        // this peer.
+        // FindNewHost picks the next host from known peers and says, through isnewhost, whether
+        // that is this peer.
         base.FindNewHost(out mypeerinfo, out isnewhost);
         nexthost = mypeerinfo;
 
